@@ -175,9 +175,8 @@ public class DialogoEliminar : MonoBehaviour
             yield return new WaitForSecondsRealtime(TiempoDeEscritura);
         }
 
-        // Si es la última línea del diálogo actual, finaliza el diálogo
-        if ((LineasTipo1Completadas && IndiceLinea == lineasDialogoTipo2.Length - 1) ||
-            (!LineasTipo1Completadas && IndiceLinea == lineasDialogoTipo1.Length - 1))
+        // Si es la última línea de lineasDialogoTipo2, finaliza el diálogo
+        if (LineasTipo1Completadas && IndiceLinea == lineasDialogoTipo2.Length - 1)
         {
             FinalizarDialogo();
         }

@@ -222,6 +222,8 @@ public class Mision : MonoBehaviour
             objetosRecolectados++;
             Debug.Log("Objeto recolectado. Total: " + objetosRecolectados);
             objeto.SetActive(false);
+            // A hidden object is out of reach, so a later X does not count it again.
+            objetoRecolectableMasCercano = null;
 
             // Verificar si ha recolectado la cantidad necesaria de objetos para completar la misión
             if (objetosRecolectados >= cantidadObjetosRequeridos)
