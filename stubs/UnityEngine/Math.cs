@@ -65,11 +65,9 @@ namespace UnityEngine
         public override string ToString() => $"({x}, {y}, {z})";
     }
 
+    /// <summary>Nothing is rotated here; the scripts only pass the identity along.</summary>
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
         public float w;
 
         public static Quaternion identity => new Quaternion { w = 1f };
