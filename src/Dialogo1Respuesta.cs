@@ -123,10 +123,17 @@ public class Dialogo1Respuesta : MonoBehaviour
             else
             {
                 // Moves to the second array without closing the panel; an empty lineasDialogoTipo2
-                // makes the next read go out of range.
+                // ends the dialogue here.
                 LineasTipo1Completadas = true;
                 IndiceLinea = 0;
-                StartCoroutine(MostrarLinea());
+                if (IndiceLinea < lineasDialogoTipo2.Length)
+                {
+                    StartCoroutine(MostrarLinea());
+                }
+                else
+                {
+                    FinalizarDialogo();
+                }
             }
         }
     }

@@ -112,8 +112,8 @@ public class Dialogo2Respuestas : MonoBehaviour
             else
             {
                 // The flag stays true afterwards, so a later run reads lineasDialogoTipo2 starting
-                // from index 0.
-                LineasTipo1Completadas = true;
+                // from index 0; with lineasDialogoTipo2 empty, later runs read lineasDialogoTipo1.
+                LineasTipo1Completadas = lineasDialogoTipo2.Length > 0;
                 FinalizarDialogo();
             }
         }

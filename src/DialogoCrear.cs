@@ -138,7 +138,14 @@ public class DialogoCrear : MonoBehaviour
                 // at 0.
                 LineasTipo1Completadas = true;
                 IndiceLinea = 0;
-                StartCoroutine(MostrarLinea());
+                if (IndiceLinea < lineasDialogoTipo2.Length)
+                {
+                    StartCoroutine(MostrarLinea());
+                }
+                else
+                {
+                    FinalizarDialogo();
+                }
             }
         }
     }

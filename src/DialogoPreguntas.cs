@@ -134,7 +134,7 @@ public class DialogoPreguntas : MonoBehaviour
 
         DialogoIniciado = false;
         PanelDialogo.SetActive(false);
-        MarcadorDialogo.SetActive(true);
+        MarcadorDialogo.SetActive(false);
         Time.timeScale = 1f;
         PanelAbierto = false;
         Clip.Stop();
@@ -168,8 +168,9 @@ public class DialogoPreguntas : MonoBehaviour
             // Si se muestra la última línea de diálogo sin opciones de respuesta, finalizar el diálogo automáticamente
             FinalizarDialogo();
         }
-        else
+        else if (IndiceLinea < lineasDialogo.Length - 1)
         {
+            // Lines before the last wait for Space; on the last line only the answer buttons go on.
             // Esperar a que se presione la tecla Space después de mostrar la línea de diálogo
             while (!Input.GetKeyDown(KeyCode.Space))
             {

@@ -148,7 +148,7 @@ public class DialogoPreguntas2 : MonoBehaviour
 
         DialogoIniciado = false;
             PanelDialogo.SetActive(false);
-            MarcadorDialogo.SetActive(true);
+            MarcadorDialogo.SetActive(false);
             Time.timeScale = 1f;
             PanelAbierto = false;
         Clip.Stop();
@@ -174,6 +174,8 @@ public class DialogoPreguntas2 : MonoBehaviour
             botonRespuesta1.gameObject.SetActive(true);
             botonRespuesta2.gameObject.SetActive(true);
             botonRespuesta3.gameObject.SetActive(true);
+            // Only the answer buttons close the dialogue; Space here does not.
+            yield break;
         }
 
         if (IndiceLinea == lineasDialogo.Length - 1 && !botonRespuesta1.gameObject.activeSelf)

@@ -73,18 +73,21 @@ public class DialogueTests : Host
         return objects;
     }
 
-    [Fact]
-    public void OneTimeDialogueTypesBothLineSetsThenClosesForGood()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void OneTimeDialogueTypesBothLineSetsThenClosesForGood(bool secondLines)
     {
         var talk = Talk<Dialogo1Respuesta>();
         Set(talk, "lineasDialogoTipo1", new[] { "Hola", "Ven" });
-        Set(talk, "lineasDialogoTipo2", new[] { "Fin" });
+        Set(talk, "lineasDialogoTipo2", secondLines ? new[] { "Fin" } : new string[0]);
         GameObject rock = Object("Roca");
         Set(talk, "objetoADestruir", rock);
         Open(talk);
         Assert.Equal((0f, true, false), (Time.timeScale, clip.isPlaying, music.isPlaying));
         Assert.Equal("H", text.text);
-        Read("Hola", "Ven", "Fin");
+        Read("Hola", "Ven");
+        if (secondLines) Read("Fin");
         AssertClosed();
         Assert.True(rock == null);
         Engine.Frame(KeyCode.Space);
@@ -105,35 +108,40 @@ public class DialogueTests : Host
         Assert.Equal("V", text.text);
     }
 
-    [Fact]
-    public void ReplayableDialogueShowsTheMarkerAndLaterReadsTheSecondLines()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ReplayableDialogueShowsTheMarkerAndLaterReadsTheSecondLines(bool secondLines)
     {
         var talk = Talk<Dialogo2Respuestas>();
         Set(talk, "lineasDialogoTipo1", new[] { "Hola" });
-        Set(talk, "lineasDialogoTipo2", new[] { "Otra vez" });
+        Set(talk, "lineasDialogoTipo2", secondLines ? new[] { "Otra vez" } : new string[0]);
         Open(talk);
         Read("Hola");
         AssertClosed();
         Assert.True(marker.activeSelf);
         Engine.Frame(KeyCode.Space);
         Assert.True(panel.activeSelf);
-        TypeOut(text, "Otra vez");
+        TypeOut(text, secondLines ? "Otra vez" : "Hola");
     }
 
-    [Fact]
-    public void RevealingDialogueShowsItsObjectsAtTheEnd()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void RevealingDialogueShowsItsObjectsAtTheEnd(bool secondLines)
     {
         var talk = Talk<DialogoCrear>();
         Set(talk, "lineasDialogoTipo1", new[] { "Hola" });
-        Set(talk, "lineasDialogoTipo2", new[] { "Mira" });
+        Set(talk, "lineasDialogoTipo2", secondLines ? new[] { "Mira" } : new string[0]);
         GameObject[] hidden = Hidden("Puente", "Llave");
         Set(talk, "objetosAMostrarAlFinalizar", hidden);
         GameObject wall = Object("Muro");
         Set(talk, "objetoADestruirAlFinalizar", wall);
         Open(talk);
-        Read("Hola");
+        Show("Hola");
         Assert.False(hidden[0].activeSelf);
-        Read("Mira");
+        Engine.Frame(KeyCode.Space);
+        if (secondLines) Read("Mira");
         AssertClosed();
         Assert.All(hidden, obj => Assert.True(obj.activeSelf));
         Assert.True(wall == null);
@@ -187,6 +195,7 @@ public class DialogueTests : Host
     void AnswerWrongThenRight(Button[] answers)
     {
         Assert.All(answers, answer => Assert.True(answer.gameObject.activeSelf));
+        Engine.Frame(KeyCode.Space);
         answers[0].onClick.Invoke();
         Assert.Contains("Respuesta Incorrecta", log.ToString());
         Assert.True(panel.activeSelf);
