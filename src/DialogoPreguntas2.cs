@@ -3,13 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using UnityEngine.Events;
-
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
 
 /// <summary>
 /// Talk zone that types out lineasDialogo and ends in a three-button question. The dialogue closes
