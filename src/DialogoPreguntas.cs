@@ -161,8 +161,8 @@ public class DialogoPreguntas : MonoBehaviour
             botonRespuesta3.gameObject.SetActive(true);
         }
 
-        // Since the buttons were just activated, this branch is taken only if activation failed,
-        // for example when a parent is inactive.
+        // activeSelf is true right after SetActive(true), even under an inactive parent, so this
+        // branch is not taken.
         if (IndiceLinea == lineasDialogo.Length - 1 && !botonRespuesta1.gameObject.activeSelf)
         { 
             // Si se muestra la última línea de diálogo sin opciones de respuesta, finalizar el diálogo automáticamente
